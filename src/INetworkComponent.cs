@@ -1,0 +1,4 @@
+public interface INetworkComponent
+{
+    void Enable();
+}
