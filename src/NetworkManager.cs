@@ -93,23 +93,29 @@ public class NetworkManager : MonoBehaviour
 
         if (serverController != null)
         {
+            serverController.onConnectionFailed -= ConnectionFailed;
             serverController.onConnectionFailed += ConnectionFailed;
+            serverController.onNetworkError -= NetworkError;
             serverController.onNetworkError += NetworkError;
+            serverController.onDisconnectedFromServer -= DisconnectedFromGameServer;
             serverController.onDisconnectedFromServer += DisconnectedFromGameServer;
         }
 
         if (roomController != null)
         {
+            roomController.onNetworkError -= NetworkError;
             roomController.onNetworkError += NetworkError;
         }
 
         if (gameController != null)
         {
+            gameController.onNetworkError -= NetworkError;
             gameController.onNetworkError += NetworkError;
         }
 
         if (clock != null)
         {
+            clock.onNetworkError -= NetworkError;
             clock.onNetworkError += NetworkError;
         }
     }
@@ -119,9 +125,7 @@ public class NetworkManager : MonoBehaviour
         // Dropping every subscriber means objects from the previous scene stop receiving errors,
         // and each new scene has to subscribe again.
         onNetworkError = null; // force a clean from a previous call
-        // Enable is deferred to the next Update rather than run here. It adds handlers again
-        // without removing the old ones, so every level load doubles the forwarding for components
-        // that keep their events.
+        // Enable is deferred to the next Update rather than run here.
         callEnableOnComponents = true;
     }
 

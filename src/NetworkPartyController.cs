@@ -79,7 +79,9 @@ public class NetworkPartyController : INetworkComponent
     {
         if (m_serverController != null)
         {
+            m_serverController.onConnectedToServer -= ConnectedToServer;
             m_serverController.onConnectedToServer += ConnectedToServer;
+            m_serverController.onDisconnectedFromServer -= DisconnectedFromServer;
             m_serverController.onDisconnectedFromServer += DisconnectedFromServer;
         }
     }

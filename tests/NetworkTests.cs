@@ -153,4 +153,21 @@ public class NetworkTests
         l_engine.PluginMessageEvent(Message("CHAT", "event", "said"));
         Assert.Equal(new[] { "invited alice", "kick succeeded" }, l_received.ConvertAll(l_item => l_item.ToString()));
     }
+
+    [Fact]
+    public void HandlersStandOnceAfterLevelLoads()
+    {
+        int l_before = 0, l_after = 0, l_events = 0;
+        m_manager.onNetworkError += evt => l_before++;
+        LoadLevel("2_lobby");
+        LoadLevel("3_game");
+        m_manager.onNetworkError += evt => l_after++;
+        Singleton<PartyServices>.Instance.onPartyEvent += evt => l_events++;
+        EsEngine l_engine = Connect();
+        l_engine.PluginMessageEvent(Message("PTY", "event", "invited"));
+        l_engine.GenericErrorResponse(new GenericErrorResponse());
+        Assert.Equal(1, l_events);
+        Assert.Equal(0, l_before);
+        Assert.Equal(1, l_after);
+    }
 }
