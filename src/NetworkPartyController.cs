@@ -105,6 +105,8 @@ public class NetworkPartyController : INetworkComponent
     private void DisconnectedFromServer(DisconnectedFromServerEvent evt)
     {
         m_connected = false;
+        m_roomId = -1;
+        m_zoneId = -1;
         if (m_esPeer != null)
         {
             m_esPeer.Engine.PluginMessageEvent     -= PluginMessageEvt;
